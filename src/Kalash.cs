@@ -77,6 +77,8 @@ public class Kalash : Weapon
         }
     }
 
+    private void OnTriggerEnter(Collider other) => HitCollider(other);
+
     /// <summary>
     /// The hit flags reset only when the collider turns on, so FinishAttack reports just this
     /// swing.
