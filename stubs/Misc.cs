@@ -23,9 +23,12 @@ namespace UnityEngine
     {
         public Dictionary<string, object> state;
 
-        public void SetBool(string name, bool value) => (state ??= new Dictionary<string, object>())[name] = value;
-        public void SetTrigger(string name) => (state ??= new Dictionary<string, object>())[name] = true;
-        public void SetLayerWeight(int layerIndex, float weight) => (state ??= new Dictionary<string, object>())["layer " + layerIndex] = weight;
+        public void SetBool(string name, bool value) => Keep(name, value);
+        public void SetTrigger(string name) => Keep(name, true);
+        public void SetLayerWeight(int layerIndex, float weight) => Keep("layer " + layerIndex, weight);
+
+        // Made on first use, so that a prefab's copies never share one.
+        void Keep(string name, object value) => (state ??= new Dictionary<string, object>())[name] = value;
     }
 
     public class Animation : Behaviour

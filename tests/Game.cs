@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -61,15 +60,7 @@ public abstract class Game
         InputAction.Set("Movement", new Vector2(way.x, way.z));
     }
 
-    protected static object Field(object target, string name) => FieldInfo(target, name).GetValue(target);
+    protected static object Field(object target, string name) => Scenes.SerializedField(target, name).GetValue(target);
 
-    protected static void SetField(object target, string name, object value) => FieldInfo(target, name).SetValue(target, value);
-
-    static FieldInfo FieldInfo(object target, string name)
-    {
-        FieldInfo field = null;
-        for (var t = target.GetType(); field == null; t = t.BaseType)
-            field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-        return field;
-    }
+    protected static void SetField(object target, string name, object value) => Scenes.SerializedField(target, name).SetValue(target, value);
 }
