@@ -1,13 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Picking this up only removes it; the amount field is not read anywhere here.
+/// Picking this up adds amount to the player's bullets and removes it.
 /// </summary>
 public class AmmoPickup : Pickup
 {
     [SerializeField] int amount;
     protected override void PickUpByPlayer()
     {
+        PlayerController.Instance.currBullets += amount;
         Destroy(gameObject);
     }
 }

@@ -26,9 +26,9 @@ public class CameraFollower : MonoBehaviour
     private void Awake()
     {
         Instance = this; 
-        // Rest position captured once; every shake offset is added to it and it is restored
-        // afterwards, so this transform must not be moved by anything else.
-        realPos = transform.position;
+        // Local rest position on the pivot, captured once; every shake offset is added to it and it
+        // is restored afterwards, so this transform must not be moved on the pivot by anything else.
+        realPos = transform.localPosition;
     }
 
     /// <summary>
@@ -67,12 +67,12 @@ public class CameraFollower : MonoBehaviour
                 // Curve input runs from 0 to about 1, e.g. 0.05s into a 0.1s shake samples the
                 // curve at 0.5.
                 float strength = currCurve.Evaluate(elapsedTime / duration);
-                transform.position = realPos + Random.insideUnitSphere * strength * multiplier;
+                transform.localPosition = realPos + Random.insideUnitSphere * strength * multiplier;
             }
             else
             {
                 shaking = false;
-                transform.position = realPos;
+                transform.localPosition = realPos;
             }
         }
             

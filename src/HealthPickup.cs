@@ -14,6 +14,7 @@ public class HealthPickup : Pickup
 
     protected override void PickUpByPlayer()
     {
+        PlayerController.Instance.Heal(amount);
         Destroy(gameObject);
     }
 }

@@ -129,4 +129,10 @@ public class PlayerController : Character
     {
         currHP = newHP;
     }
+
+    public void Heal(int amount)
+    {
+        SetHP(currHP + amount);
+        hudInfo.UpdateHP(currHP);
+    }
 }

@@ -28,12 +28,13 @@ public class PartsTests : Game
         Assert.Equal(PlayerController.Instance.transform.position, Camera.main.transform.parent.position);
 
         var follower = CameraFollower.Instance.transform;
-        var rest = follower.position;
+        var rest = follower.localPosition;
+        PlayerController.Instance.transform.position += new Vector3(3, 0, 0);
         CameraFollower.Instance.StartShake(0.5f, 1, new AnimationCurve(new Keyframe(0, 1)));
         Engine.Run(0.1f);
-        Assert.NotEqual(rest, follower.position);
+        Assert.InRange(Vector3.Distance(follower.localPosition, rest), 0.001f, 1);
         Engine.Run(0.5f);
-        Assert.Equal(rest, follower.position);
+        Assert.Equal(PlayerController.Instance.transform.position + rest, follower.position);
     }
 
     [Fact]

@@ -83,10 +83,14 @@ public class WeaponTests : Game
         var byEnemy = Drop<HealthPickup>(EnemyNumber(1));
         var health = Drop<HealthPickup>(PlayerController.Instance);
         var ammo = Drop<AmmoPickup>(PlayerController.Instance);
+        SetField(ammo.GetComponent<AmmoPickup>(), "amount", 2);
+        var bullets = PlayerController.Instance.currBullets;
         Engine.Run(0.1f);
         Assert.False(byEnemy == null);
         Assert.True(health == null);
         Assert.True(ammo == null);
+        Assert.Equal(bullets + 2, PlayerController.Instance.currBullets);
+        Assert.Contains("Player HP: " + (GameManager.Instance.StartHP + SaveManager.Instance.currHealthReceived), Screen);
     }
 
     static GameObject Drop<T>(Component at) where T : Pickup, new()
