@@ -134,10 +134,10 @@ public class GameManager : MonoBehaviour
 
         // The camera target is set after a short delay, started by name, so the coroutine name
         // must match the method.
-        StartCoroutine("SetCanera");
+        StartCoroutine("SetCamera");
     }
 
-    IEnumerator SetCanera()
+    IEnumerator SetCamera()
     {
         yield return new WaitForSeconds(0.1f);
 

@@ -31,7 +31,7 @@ public class PlayerController : Character
 
         controls.gameplay.Menu.performed += _ =>
         {
-            UIController.Instance.TogglPauseMenu();
+            UIController.Instance.TogglePauseMenu();
         };
 
         Instance = this;

@@ -89,7 +89,7 @@ public class UIController : MonoBehaviour
     /// <summary>
     /// The pause panel freezes game time while it is shown.
     /// </summary>
-    public void TogglPauseMenu()
+    public void TogglePauseMenu()
     {
         bool paused = !pauseMenu.activeSelf;
         pauseMenu.SetActive(paused);
