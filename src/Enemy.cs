@@ -181,8 +181,7 @@ public class Enemy : Character
         // The destination is re-pathed every frame, because the goal may follow a moving victim.
         AIGoal();
 
-        Vector3 destination = goal;
-        SetDestination(destination);
+        SetDestination(goal);
 
         // Keeps the body upright by dropping pitch and roll, including after LookAt below.
         transform.rotation = Quaternion.Euler(0, transform.rotation.eulerAngles.y, 0);
@@ -224,7 +223,7 @@ public class Enemy : Character
     {
         RaycastHit hit;
 
-        if (Physics.Linecast(transform.position, goal, out hit, (int)sightMask, QueryTriggerInteraction.Collide))
+        if (Physics.Linecast(transform.position, goal, out hit, sightMask, QueryTriggerInteraction.Collide))
             return true;
         return false;
     }

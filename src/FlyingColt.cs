@@ -21,7 +21,7 @@ public class FlyingColt : Projectile
         base.Awake();
         // Takes the first Colt in the scene, and Colt.Attack overwrites this reference right after
         // spawning.
-        parentColt = (Colt)FindObjectOfType(typeof(Colt));
+        parentColt = FindObjectOfType<Colt>();
         _source = parentColt.GetComponent<AudioSource>();
     }
 
