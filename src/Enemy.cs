@@ -91,11 +91,11 @@ public class Enemy : Character
     bool LocateVictim()
     {
         // Includes every Character, the player too, so enemies also target one another.
-        Character[] t = FindObjectsOfType<Character>();
-        if (t.Length == 0)
+        Character[] characters = FindObjectsOfType<Character>();
+        if (characters.Length == 0)
             return false;
         // FirstOrDefault leaves victim null when every other character is dead.
-        victim = t.Where(x => (x != this && !x._dead)).OrderBy(x => Vector3.Distance(transform.position, x.transform.position)).FirstOrDefault();
+        victim = characters.Where(x => (x != this && !x._dead)).OrderBy(x => Vector3.Distance(transform.position, x.transform.position)).FirstOrDefault();
 
 
 
@@ -108,28 +108,28 @@ public class Enemy : Character
         {
             case ItemType.Weapon:
 
-                WeaponItem[] temp = FindObjectsOfType<WeaponItem>();
-                if (temp.Length == 0)
+                WeaponItem[] weaponItems = FindObjectsOfType<WeaponItem>();
+                if (weaponItems.Length == 0)
                     return false;
 
                 // Nearest item by straight-line distance, not path length.
-                wantedItem = temp.OrderBy(x => Vector3.Distance(transform.position, x.transform.position)).FirstOrDefault();
+                wantedItem = weaponItems.OrderBy(x => Vector3.Distance(transform.position, x.transform.position)).FirstOrDefault();
 
                 if(wantedItem == null)
-                    wantedItem = temp[0];
+                    wantedItem = weaponItems[0];
 
                 return true;
 
             case ItemType.Medkit:
 
-                MedkitItem[] temp2 = FindObjectsOfType<MedkitItem>();
-                if (temp2.Length == 0)
+                MedkitItem[] medkitItems = FindObjectsOfType<MedkitItem>();
+                if (medkitItems.Length == 0)
                     return false;
 
-                wantedItem = temp2.OrderBy(x => Vector3.Distance(transform.position, x.transform.position)).FirstOrDefault();
+                wantedItem = medkitItems.OrderBy(x => Vector3.Distance(transform.position, x.transform.position)).FirstOrDefault();
 
                 if (wantedItem == null)
-                    wantedItem = temp2[0];
+                    wantedItem = medkitItems[0];
 
                 return true;
         }
